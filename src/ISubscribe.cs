@@ -1,0 +1,10 @@
+namespace CalneRix
+{
+    /// <summary>
+    /// One call whose string result is left to the implementation.
+    /// </summary>
+    public interface ISubscribe
+    {
+        string Subscribe();
+    }
+}

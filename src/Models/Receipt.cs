@@ -1,0 +1,24 @@
+namespace CalneRix.Models
+{
+	public class Receipt
+	{
+		private string number;
+		private string payment;
+		private string value;
+		private string description;
+
+		public Receipt (string msg) { Msg = msg; }
+		public Receipt()
+		{
+		}
+		// ESALNO
+		public string ESALNO { get => number; set => number = value; }
+		// MADFO
+		public string MADFO { get => payment; set => payment = value; }
+		// SANO
+		public string SANO { get => value; set => this.value = value; }
+		// NOTES
+		public string NOTES { get => description; set => description = value; }
+		public string Msg { get; set; }
+	}
+}
