@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace CalneRix
 {
@@ -65,7 +64,7 @@ namespace CalneRix
                 {
                     HttpClient client = new HttpClient();
                     client.Timeout = TimeSpan.FromSeconds(10);
-                    Uri uri = new Uri("https://www.google.com");
+                    Uri uri = new Uri(WebService.CONNECTIVITY_ADDRESS);
                     HttpResponseMessage response = await client.GetAsync(uri);
 
                     if (response.IsSuccessStatusCode)

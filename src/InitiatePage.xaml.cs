@@ -83,7 +83,7 @@ namespace CalneRix
                 await Task.Delay(100);
                 try
                 {
-                    var myVersion = (await new FirebaseClient("https://your-project-id-default-rtdb.firebaseio.com/").Child("Domain")
+                    var myVersion = (await new FirebaseClient(WebService.FIREBASE_ADDRESS).Child("Domain")
                         .OnceAsync<AppVersion>()).FirstOrDefault();
                     if (Device.RuntimePlatform == Device.Android)
                     {

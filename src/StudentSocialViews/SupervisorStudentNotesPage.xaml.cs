@@ -1,8 +1,6 @@
 using Acr.UserDialogs;
-using CalneRix.BaseClassess;
 using CalneRix.SupervisorView;
 using Newtonsoft.Json;
-using NotificationsSenderExample;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
