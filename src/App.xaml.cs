@@ -27,7 +27,7 @@ namespace CalneRix
 
             CrossFirebasePushNotification.Current.OnTokenRefresh += async (source, e) =>
             {
-            
+                await new WebService().SaveUserToken(e.Token, App.Father.fatherNo);
             };
             CrossFirebasePushNotification.Current.OnNotificationReceived += (s, d) =>
             {

@@ -140,7 +140,7 @@ namespace CalneRix
                 await Task.Delay(100);
                 if (!await App.IsConnected())
                 {
-                    await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", App.errorMessage, "ok").ContinueWith(CloseApp()));
+                    await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", App.errorMessage, "ok").ContinueWith(x => CloseApp()));
                     CloseApp();
                 };
                 students = await new WebService().Login(App.Father.Father_ID.Trim(), App.Father.Father_Pass.Trim());
