@@ -20,9 +20,10 @@ namespace CalneRix.Terminal
 
         public void SendNotification(string title, string message, DateTime? notifyTime = null)
         {
-            var delay = (notifyTime ?? DateTime.Now) - DateTime.Now;
-            Task.Delay(delay > TimeSpan.Zero ? delay : TimeSpan.Zero)
-                .ContinueWith(_ => Console.WriteLine($"[notification] {title}: {message}"));
+            if (notifyTime > DateTime.Now)
+                Task.Delay(notifyTime.Value - DateTime.Now).ContinueWith(_ => SendNotification(title, message));
+            else
+                Console.WriteLine($"[notification] {title}: {message}");
         }
 
         public void ReceiveNotification(string title, string message)

@@ -29,7 +29,7 @@ while (true)
     var request = context.Request;
     string body = new StreamReader(request.InputStream).ReadToEnd(), answer;
     lock (reported) answer = Answer(request.Url.AbsolutePath.TrimEnd('/'), request.QueryString, body);
-    Console.WriteLine($"{request.HttpMethod} {request.Url.PathAndQuery} -> {(answer.Length > 80 ? answer[..80] + "..." : answer)}");
+    Console.WriteLine($"{request.HttpMethod} {request.Url.PathAndQuery} {body} -> {(answer.Length > 80 ? answer[..80] + "..." : answer)}");
     var bytes = Encoding.UTF8.GetBytes(answer);
     context.Response.ContentType = answer.StartsWith("[") || answer.StartsWith("{") ? "application/json" : "text/plain";
     context.Response.OutputStream.Write(bytes);
