@@ -1,7 +1,10 @@
 // Stand-in for Plugin.FirebasePushNotification, which no registry serves here: the push service's
-// token, topic subscriptions and messages, driven by the platform's typed commands.
+// token, topic subscriptions and messages, driven by the platform's typed commands. As on a phone,
+// the device keeps its token, and the push service the device's topics, from one start to the next.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 
 namespace Plugin.FirebasePushNotification
 {
@@ -21,22 +24,29 @@ namespace Plugin.FirebasePushNotification
 
     public class FirebasePushNotificationManager
     {
-        readonly HashSet<string> topics = new HashSet<string>();
+        static readonly string StateFile = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FirebasePushNotification", "state.json");
 
-        public string Token { get; private set; } = Guid.NewGuid().ToString("N");
+        readonly State state = File.Exists(StateFile)
+            ? JsonConvert.DeserializeObject<State>(File.ReadAllText(StateFile))
+            : new State { Token = Guid.NewGuid().ToString("N") };
+
+        public string Token => state.Token;
 
         public event EventHandler<FirebasePushNotificationTokenEventArgs> OnTokenRefresh;
         public event EventHandler<FirebasePushNotificationDataEventArgs> OnNotificationReceived;
 
         public void Subscribe(string topic)
         {
-            lock (topics) topics.Add(topic);
+            lock (state) state.Topics.Add(topic);
+            Save();
+            Console.WriteLine("[push] subscribed to " + topic);
         }
 
         /// <summary>As the push service does: a message sent to a topic reaches its subscribers.</summary>
         public bool Deliver(string topic, string title, string body)
         {
-            lock (topics) if (!topics.Contains(topic)) return false;
+            lock (state) if (!state.Topics.Contains(topic)) return false;
             OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(
                 new Dictionary<string, object> { ["title"] = title, ["body"] = body }));
             return true;
@@ -45,9 +55,22 @@ namespace Plugin.FirebasePushNotification
         /// <summary>As the push service does: issues a new token and tells the app.</summary>
         public string RefreshToken()
         {
-            Token = Guid.NewGuid().ToString("N");
+            state.Token = Guid.NewGuid().ToString("N");
+            Save();
             OnTokenRefresh?.Invoke(this, new FirebasePushNotificationTokenEventArgs(Token));
             return Token;
+        }
+
+        void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(StateFile));
+            lock (state) File.WriteAllText(StateFile, JsonConvert.SerializeObject(state));
+        }
+
+        class State
+        {
+            public string Token { get; set; }
+            public HashSet<string> Topics { get; set; } = new HashSet<string>();
         }
     }
 

@@ -67,12 +67,17 @@ namespace CalneRix.Tests
             app.StandardInput.Flush();
         }
 
-        /// <summary>Waits until the screen shows text after what earlier calls found.</summary>
-        public void Expect(string text)
+        /// <summary>
+        /// Waits until the screen shows text after what earlier calls found; returns what it passed
+        /// over to get there.
+        /// </summary>
+        public string Expect(string text)
         {
             var at = -1;
             Wait(() => (at = Text(screen).IndexOf(text, seen, StringComparison.Ordinal)) >= 0, "'" + text + "'", screen);
+            var passed = Text(screen)[seen..at];
             seen = at + text.Length;
+            return passed;
         }
 
         /// <summary>What the screen has shown since the last text found.</summary>

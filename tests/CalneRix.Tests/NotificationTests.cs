@@ -12,14 +12,14 @@ namespace CalneRix.Tests
         {
             using var run = new AppRun(AppRun.DataFile);
             run.StartApp();
-            run.Expect("(LoginPage) ==");
+            run.Expect("[push] subscribed to all");
             run.Send("push all اجتماع|اجتماع أولياء الأمور يوم الخميس");
             run.Expect("[notification] اجتماع: اجتماع أولياء الأمور يوم الخميس");
             Assert.Equal("ok", File.ReadAllText(run.UserFile("subbed.txt")));
             run.StartApp();
-            run.Expect("(LoginPage) ==");
+            Assert.DoesNotContain("[push] subscribed", run.Expect("(LoginPage) =="));
             run.Send("push all اجتماع|ثان");
-            run.Expect("[push] no subscriber to all");
+            run.Expect("[notification] اجتماع: ثان");
         }
 
         [Fact]
