@@ -1,9 +1,7 @@
 // The app's own start on this machine, in the place of CalneRix.Android's MainActivity: the phone
 // stand-in, the settings, the background new-data check, and the app handed to the platform.
 using System;
-using CalneRix.Models;
 using CalneRix.Phone;
-using Xamarin.Forms;
 
 namespace CalneRix.Terminal
 {

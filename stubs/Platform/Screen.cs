@@ -2,7 +2,6 @@
 // current page printed as text after each navigation and each command, its interactive elements
 // numbered, and typed commands in the place of touches.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
