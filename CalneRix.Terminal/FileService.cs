@@ -12,7 +12,7 @@ namespace CalneRix.Terminal
     {
         static string PathOf(string keyword)
         {
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CalneRix");
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CalneRix");
             Directory.CreateDirectory(folder);
             return Path.Combine(folder, keyword);
         }

@@ -67,17 +67,11 @@ namespace CalneRix.Phone
                 loop.Post(() => { renderPending = 0; Render(); });
         }
 
-        static Page CurrentPage()
-        {
-            var page = Application.Current.MainPage;
-            page.IsPlatformEnabled = true;
-            return page is NavigationPage navigation ? navigation.CurrentPage : page;
-        }
-
         static void Render()
         {
-            var page = CurrentPage();
-            page.IsPlatformEnabled = true;
+            var root = Application.Current.MainPage;
+            var page = root is NavigationPage navigation ? navigation.CurrentPage : root;
+            root.IsPlatformEnabled = page.IsPlatformEnabled = true;
             touchable.Clear();
             var screen = new StringBuilder($"== {page.Title} ({page.GetType().Name}) ==\n");
             foreach (var item in page.ToolbarItems)
