@@ -146,24 +146,24 @@ namespace CalneRix
                 students = await new WebService().Login(App.Father.Father_ID.Trim(), App.Father.Father_Pass.Trim());
                 if (students == null)
                 {
-                    await DisplayAlert("تنبيه", "حدث خطأ أثناء الاتصال", "ok");
+                    await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", "حدث خطأ أثناء الاتصال", "ok"));
                     CloseApp();
                 }
                 else if (students.Count == 0)
                 {
-                    await DisplayAlert("تنبيه", "لا يوجد طلبة", "ok");
+                    await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", "لا يوجد طلبة", "ok"));
                     CloseApp();
                 }
                 else if (students[0].Msg != null)
                 {
                     if (students[0].Msg == "NO_STUDENTS")
                     {
-                        await DisplayAlert("تنبيه", "لا يوجد طلبة", "ok");
+                        await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", "لا يوجد طلبة", "ok"));
                         CloseApp();
                     }
                     else if (students[0].Msg == "INVALID_FATHER")
                     {
-                        await DisplayAlert("تنبيه", "اسم المستخدم أو كلمة المرور غير صحيحة", "ok");
+                        await BeginInvokeOnMainThreadAsync(() => DisplayAlert("تنبيه", "اسم المستخدم أو كلمة المرور غير صحيحة", "ok"));
                         CloseApp();
                     }
                     else
