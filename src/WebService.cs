@@ -14,7 +14,7 @@ namespace CalneRix
 {
     public class WebService
     {
-        public static string SERVER_ADDRESS = "http://203.0.113.10:82/Service1.svc/";
+        public static string SERVER_ADDRESS = "https://203.0.113.10:82/Service1.svc/";
         public static string CONNECTIVITY_ADDRESS = "https://www.google.com";
         public static string FIREBASE_ADDRESS = "https://your-project-id-default-rtdb.firebaseio.com/";
         public static string error = "";
