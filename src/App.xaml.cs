@@ -62,10 +62,10 @@ namespace CalneRix
             {
                 try
                 {
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     client.Timeout = TimeSpan.FromSeconds(10);
                     Uri uri = new Uri(WebService.CONNECTIVITY_ADDRESS);
-                    HttpResponseMessage response = await client.GetAsync(uri);
+                    using HttpResponseMessage response = await client.GetAsync(uri);
 
                     if (response.IsSuccessStatusCode)
                     {
