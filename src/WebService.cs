@@ -37,36 +37,36 @@ namespace CalneRix
                 if (result.Equals("EMPTY"))
                 {
                     result = "EMPTY";
-                    ObservableCollection<Student> obswccol = new ObservableCollection<Student>();
-                    obswccol.Add(new Student(result));
-                    return obswccol;
+                    ObservableCollection<Student> list = new ObservableCollection<Student>();
+                    list.Add(new Student(result));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
                     result = "INVALID_FATHER";
-                    ObservableCollection<Student> obswccol = new ObservableCollection<Student>();
-                    obswccol.Add(new Student(result));
-                    return obswccol;
+                    ObservableCollection<Student> list = new ObservableCollection<Student>();
+                    list.Add(new Student(result));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
                     result = "NO_STUDENTS";
-                    ObservableCollection<Student> obswccol = new ObservableCollection<Student>();
-                    obswccol.Add(new Student(result));
-                    return obswccol;
+                    ObservableCollection<Student> list = new ObservableCollection<Student>();
+                    list.Add(new Student(result));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
 
-                    ObservableCollection<Student> obswccol = JsonConvert.DeserializeObject<ObservableCollection<Student>>(await response.Content.ReadAsStringAsync());
+                    ObservableCollection<Student> list = JsonConvert.DeserializeObject<ObservableCollection<Student>>(await response.Content.ReadAsStringAsync());
                     App.Father = user;
 
-                    App.Father.fatherNo = obswccol[0].Father_ID;
-                    return obswccol;
+                    App.Father.fatherNo = list[0].Father_ID;
+                    return list;
                 }
-                ObservableCollection<Student> obswccol2 = new ObservableCollection<Student>();
-                obswccol2.Add(new Student(result));
-                return obswccol2;
+                ObservableCollection<Student> unexpected = new ObservableCollection<Student>();
+                unexpected.Add(new Student(result));
+                return unexpected;
             }
             catch (Exception ex)
             {
@@ -86,32 +86,32 @@ namespace CalneRix
                 if (result.Equals("EMPTY"))
                 {
                     result = "EMPTY";
-                    List<Supervisor> obswccol = new List<Supervisor>();
-                    obswccol.Add(new Supervisor(result));
-                    return obswccol;
+                    List<Supervisor> list = new List<Supervisor>();
+                    list.Add(new Supervisor(result));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
                     result = "INVALID_FATHER";
-                    List<Supervisor> obswccol = new List<Supervisor>();
-                    obswccol.Add(new Supervisor(result));
-                    return obswccol;
+                    List<Supervisor> list = new List<Supervisor>();
+                    list.Add(new Supervisor(result));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
                     result = "NO_STUDENTS";
-                    List<Supervisor> obswccol = new List<Supervisor>();
-                    obswccol.Add(new Supervisor(result));
-                    return obswccol;
+                    List<Supervisor> list = new List<Supervisor>();
+                    list.Add(new Supervisor(result));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    List<Supervisor> obswccol = JsonConvert.DeserializeObject<List<Supervisor>>(await response.Content.ReadAsStringAsync());
-                    return obswccol;
+                    List<Supervisor> list = JsonConvert.DeserializeObject<List<Supervisor>>(await response.Content.ReadAsStringAsync());
+                    return list;
                 }
-                List<Supervisor> obswccol2 = new List<Supervisor>();
-                obswccol2.Add(new Supervisor(result));
-                return obswccol2;
+                List<Supervisor> unexpected = new List<Supervisor>();
+                unexpected.Add(new Supervisor(result));
+                return unexpected;
             }
             catch
             {
@@ -130,32 +130,32 @@ namespace CalneRix
                 if (result.Equals("EMPTY"))
                 {
                     result = "EMPTY";
-                    List<Absence> obswccol = new List<Absence>();
-                    obswccol.Add(new Absence(result));
-                    return obswccol;
+                    List<Absence> list = new List<Absence>();
+                    list.Add(new Absence(result));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
                     result = "INVALID_FATHER";
-                    List<Absence> obswccol = new List<Absence>();
-                    obswccol.Add(new Absence(result));
-                    return obswccol;
+                    List<Absence> list = new List<Absence>();
+                    list.Add(new Absence(result));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
                     result = "NO_STUDENTS";
-                    List<Absence> obswccol = new List<Absence>();
-                    obswccol.Add(new Absence(result));
-                    return obswccol;
+                    List<Absence> list = new List<Absence>();
+                    list.Add(new Absence(result));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    List<Absence> obswccol = JsonConvert.DeserializeObject<List<Absence>>(await response.Content.ReadAsStringAsync());
-                    return obswccol;
+                    List<Absence> list = JsonConvert.DeserializeObject<List<Absence>>(await response.Content.ReadAsStringAsync());
+                    return list;
                 }
-                List<Absence> obswccol2 = new List<Absence>();
-                obswccol2.Add(new Absence(result));
-                return obswccol2;
+                List<Absence> unexpected = new List<Absence>();
+                unexpected.Add(new Absence(result));
+                return unexpected;
             }
             catch
             {
@@ -174,32 +174,32 @@ namespace CalneRix
                 if (result.Equals("EMPTY"))
                 {
                     result = "EMPTY";
-                    List<Receipt> obswccol = new List<Receipt>();
-                    obswccol.Add(new Receipt(result));
-                    return obswccol;
+                    List<Receipt> list = new List<Receipt>();
+                    list.Add(new Receipt(result));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
                     result = "INVALID_FATHER";
-                    List<Receipt> obswccol = new List<Receipt>();
-                    obswccol.Add(new Receipt(result));
-                    return obswccol;
+                    List<Receipt> list = new List<Receipt>();
+                    list.Add(new Receipt(result));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
                     result = "NO_STUDENTS";
-                    List<Receipt> obswccol = new List<Receipt>();
-                    obswccol.Add(new Receipt(result));
-                    return obswccol;
+                    List<Receipt> list = new List<Receipt>();
+                    list.Add(new Receipt(result));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    List<Receipt> obswccol = JsonConvert.DeserializeObject<List<Receipt>>(await response.Content.ReadAsStringAsync());
-                    return obswccol;
+                    List<Receipt> list = JsonConvert.DeserializeObject<List<Receipt>>(await response.Content.ReadAsStringAsync());
+                    return list;
                 }
-                List<Receipt> obswccol2 = new List<Receipt>();
-                obswccol2.Add(new Receipt(result));
-                return obswccol2;
+                List<Receipt> unexpected = new List<Receipt>();
+                unexpected.Add(new Receipt(result));
+                return unexpected;
             }
             catch
             {
@@ -218,32 +218,32 @@ namespace CalneRix
                 if (result.Equals("EMPTY"))
                 {
                     result = "EMPTY";
-                    List<Mark> obswccol = new List<Mark>();
-                    obswccol.Add(new Mark(result));
-                    return obswccol;
+                    List<Mark> list = new List<Mark>();
+                    list.Add(new Mark(result));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
                     result = "INVALID_FATHER";
-                    List<Mark> obswccol = new List<Mark>();
-                    obswccol.Add(new Mark(result));
-                    return obswccol;
+                    List<Mark> list = new List<Mark>();
+                    list.Add(new Mark(result));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
                     result = "NO_STUDENTS";
-                    List<Mark> obswccol = new List<Mark>();
-                    obswccol.Add(new Mark(result));
-                    return obswccol;
+                    List<Mark> list = new List<Mark>();
+                    list.Add(new Mark(result));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    List<Mark> obswccol = JsonConvert.DeserializeObject<List<Mark>>(await response.Content.ReadAsStringAsync());
-                    return obswccol;
+                    List<Mark> list = JsonConvert.DeserializeObject<List<Mark>>(await response.Content.ReadAsStringAsync());
+                    return list;
                 }
-                List<Mark> obswccol2 = new List<Mark>();
-                obswccol2.Add(new Mark(result));
-                return obswccol2;
+                List<Mark> unexpected = new List<Mark>();
+                unexpected.Add(new Mark(result));
+                return unexpected;
             }
             catch
             {
@@ -261,30 +261,30 @@ namespace CalneRix
                 var result = response.Content.ReadAsStringAsync().Result;
                 if (result.Equals("EMPTY"))
                 {
-                    List<BackgroundData> obswccol = new List<BackgroundData>();
-                    obswccol.Add(new BackgroundData("EMPTY"));
-                    return obswccol;
+                    List<BackgroundData> list = new List<BackgroundData>();
+                    list.Add(new BackgroundData("EMPTY"));
+                    return list;
                 }
                 else if (result.Equals("INVALID_FATHER"))
                 {
-                    List<BackgroundData> obswccol = new List<BackgroundData>();
-                    obswccol.Add(new BackgroundData("INVALID_FATHER"));
-                    return obswccol;
+                    List<BackgroundData> list = new List<BackgroundData>();
+                    list.Add(new BackgroundData("INVALID_FATHER"));
+                    return list;
                 }
                 else if (result.Equals("NO_STUDENTS"))
                 {
-                    List<BackgroundData> obswccol = new List<BackgroundData>();
-                    obswccol.Add(new BackgroundData("NO_STUDENTS"));
-                    return obswccol;
+                    List<BackgroundData> list = new List<BackgroundData>();
+                    list.Add(new BackgroundData("NO_STUDENTS"));
+                    return list;
                 }
                 else if (response.IsSuccessStatusCode)
                 {
-                    List<BackgroundData> obswccol = JsonConvert.DeserializeObject<List<BackgroundData>>(response.Content.ReadAsStringAsync().Result);
-                    return obswccol;
+                    List<BackgroundData> list = JsonConvert.DeserializeObject<List<BackgroundData>>(response.Content.ReadAsStringAsync().Result);
+                    return list;
                 }
-                List<BackgroundData> obswccol2 = new List<BackgroundData>();
-                obswccol2.Add(new BackgroundData(result));
-                return obswccol2;
+                List<BackgroundData> unexpected = new List<BackgroundData>();
+                unexpected.Add(new BackgroundData(result));
+                return unexpected;
             }
             catch
             {
