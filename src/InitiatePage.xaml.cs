@@ -68,12 +68,12 @@ namespace CalneRix
                 })
                 .ContinueWith((x) =>
                 {
-                    ShowStudentPage();
+                    ShowStudentListPage();
                 });
             }
             else
             {
-                ShowMainPage();
+                ShowLoginPage();
             }
         }
         public async Task HasNewVersion()
@@ -116,7 +116,7 @@ namespace CalneRix
                 }
             }
         }
-        void ShowStudentPage()
+        void ShowStudentListPage()
         {
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -124,7 +124,7 @@ namespace CalneRix
                 Navigation.PopAsync();
             });
         }
-        void ShowMainPage()
+        void ShowLoginPage()
         {
             Device.BeginInvokeOnMainThread(() =>
             {
