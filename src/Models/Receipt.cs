@@ -4,7 +4,7 @@ namespace CalneRix.Models
 	{
 		private string number;
 		private string payment;
-		private string value;
+		private string paymentType;
 		private string description;
 
 		public Receipt (string msg) { Msg = msg; }
@@ -16,7 +16,7 @@ namespace CalneRix.Models
 		// MADFO
 		public string MADFO { get => payment; set => payment = value; }
 		// SANO
-		public string SANO { get => value; set => this.value = value; }
+		public string SANO { get => paymentType; set => paymentType = value; }
 		// NOTES
 		public string NOTES { get => description; set => description = value; }
 		public string Msg { get; set; }
