@@ -60,7 +60,7 @@ namespace CalneRix
                     }
                     else
                     {
-                        await DisplayAlert("خطأ", result.ToString(), "ok");
+                        await DisplayAlert("خطأ", result, "ok");
                     }
                 }
             }
