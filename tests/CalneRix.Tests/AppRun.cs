@@ -93,6 +93,15 @@ namespace CalneRix.Tests
             Expect("(StudentListPage) ==");
         }
 
+        /// <summary>A run against the data file, started and signed in as ahmed.</summary>
+        public static AppRun SignedIn()
+        {
+            var run = new AppRun(DataFile);
+            run.StartApp();
+            run.SignIn("ahmed", "1234");
+            return run;
+        }
+
         public void Exited()
         {
             if (!app.WaitForExit(30000)) throw new XunitException("the app did not end\n" + Text(screen));

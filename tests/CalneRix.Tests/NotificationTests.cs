@@ -25,9 +25,7 @@ namespace CalneRix.Tests
         [Fact]
         public void RefreshedTokenIsSavedForTheSignedInFather()
         {
-            using var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
+            using var run = AppRun.SignedIn();
             run.Send("token");
             run.Expect("[push] new token ");
             var token = run.Unseen.Split('\n')[0].Trim();
@@ -37,9 +35,7 @@ namespace CalneRix.Tests
         [Fact]
         public void NewDataCheckSavesTheAnswerAndNotifiesEachNewCategoryOnce()
         {
-            using var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
+            using var run = AppRun.SignedIn();
             run.StartApp();
             foreach (var line in new[]
             {

@@ -93,9 +93,7 @@ namespace CalneRix.Tests
         [Fact]
         public void StudentListTotalsTheRemainderWithoutChildrenOnReliefAndKeepsTheLogin()
         {
-            using var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
+            using var run = AppRun.SignedIn();
             run.Expect("row: علي أحمد");
             run.Expect("row: سارة أحمد");
             run.Expect("250000 دينار");
@@ -106,9 +104,7 @@ namespace CalneRix.Tests
         [Fact]
         public void ChangePasswordChecksItsFieldsThenChangesItOnTheServer()
         {
-            using var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
+            using var run = AppRun.SignedIn();
             run.Send("tap 1");
             run.Expect("(ChangePasswordPage) ==");
             run.Send("type 1 1234", "tap 4");
@@ -129,9 +125,7 @@ namespace CalneRix.Tests
         [Fact]
         public void LogOutAsksThenForgetsTheLogin()
         {
-            using var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
+            using var run = AppRun.SignedIn();
             run.Send("tap 2");
             run.Expect("[alert] تنبيه: تسجيل الخروج؟ (accept: خروج / cancel: الغاء)");
             run.Send("cancel");

@@ -8,14 +8,6 @@ namespace CalneRix.Tests
     /// </summary>
     public class StudentPageTests
     {
-        static AppRun SignedIn()
-        {
-            var run = new AppRun(AppRun.DataFile);
-            run.StartApp();
-            run.SignIn("ahmed", "1234");
-            return run;
-        }
-
         static void Open(AppRun run, string child, string button)
         {
             run.Send("tap " + child);
@@ -40,7 +32,7 @@ namespace CalneRix.Tests
         [Fact]
         public void SupervisorNotesListTheChildsOwnNotes_ChildWithoutNotesGetsNoData()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "3", "2");
             run.Expect("== ملاحظات المشرف (SupervisorStudentNotesPage) ==");
             run.Expect("[1] row: 05\u200f/10\u200f/2026 | تاريخ الملاحظة: | تأخر عن الدوام | سعاد | اسم المشرف:");
@@ -55,7 +47,7 @@ namespace CalneRix.Tests
         [Fact]
         public void AbsencesListEachRowAndTheirCount()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "3", "4");
             run.Expect("== الغياب (AbsenceStudentPage) ==");
             run.Expect("[1] row: 20\u200f/10\u200f/2026 | مرضي | يوم");
@@ -66,7 +58,7 @@ namespace CalneRix.Tests
         [Fact]
         public void ReceiptsShowCashForSanoZeroAndTheTotalPaid()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "3", "6");
             run.Expect("(ReceiptStudentPage) ==");
             run.Expect("[1] row: كاش | 100000 | 7001 | القسط الأول");
@@ -77,7 +69,7 @@ namespace CalneRix.Tests
         [Fact]
         public void MarksListSubjectMarkPassMarkAndFullMark()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "4", "11");
             run.Expect("== الدرجات (StudentMarksPage) ==");
             run.Expect("[1] row: 50 | 95 | اللغة العربية | الدرجة النهائية: | 100");
@@ -86,7 +78,7 @@ namespace CalneRix.Tests
         [Fact]
         public void RemainderAlertShowsTheChildsRemainder()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "4", "8");
             run.Expect("[alert] تنبيه: المتبقي على الطالب = 150000 (ok)");
         }
@@ -94,7 +86,7 @@ namespace CalneRix.Tests
         [Fact]
         public void ActivityAlertShowsTheActivityOrNoActivity()
         {
-            using var run = SignedIn();
+            using var run = AppRun.SignedIn();
             Open(run, "3", "10");
             run.Expect("[alert] تنبيه:  النشاط الخاص بالطالب = كرة القدم (ok)");
             run.Send("accept", "back");
