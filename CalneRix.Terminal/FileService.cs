@@ -10,12 +10,10 @@ namespace CalneRix.Terminal
     /// <summary>The user files, each keyword a file in a CalneRix folder under the local application data.</summary>
     public class FileService : IFileService
     {
-        static string PathOf(string keyword)
-        {
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CalneRix");
-            Directory.CreateDirectory(folder);
-            return Path.Combine(folder, keyword);
-        }
+        static readonly string Folder = Directory.CreateDirectory(
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CalneRix")).FullName;
+
+        static string PathOf(string keyword) => Path.Combine(Folder, keyword);
 
         public string WriteUserFile(string info, string keyword)
         {
