@@ -97,7 +97,7 @@ string Items(string mono, string category)
     return items == null || items.Count == 0 ? "EMPTY" : items.ToJsonString();
 }
 
-// The newest item of a category (by its first field), as the text of the fields named.
+// The newest item of a category (by its orderBy field), as the text of the fields named.
 string Latest(JsonObject student, string category, string orderBy, params string[] fields)
 {
     var latest = student[category].AsArray().OrderBy(i => (string)i[orderBy]).LastOrDefault();
